@@ -14,7 +14,6 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.ServiceProcess;
 using System.Threading;
-using System.Windows;
 using System.Windows.Forms;
 using Net.Pkcs11Interop.HighLevelAPI;
 

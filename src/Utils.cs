@@ -11,7 +11,6 @@ using System.Windows.Forms;
 
 using Net.Pkcs11Interop.LowLevelAPI80;
 using Net.Pkcs11Interop.HighLevelAPI;
-using Net.Pkcs11Interop.HighLevelAPI82;
 
 using Newtonsoft.Json;
 

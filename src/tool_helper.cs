@@ -9,12 +9,19 @@ namespace fisca
     internal class TokenVersionSettings
     {
         public static List<Token> tokens = new List<Token>();
+        public static readonly string TOKEN_V1 = TokenVersion.V1.ToString();
+        public static readonly string TOKEN_V2 = TokenVersion.V2.ToString();
+        public static readonly string TOKEN_V3 = TokenVersion.V3.ToString();
+        public const string TOKEN_LIB_NAME_V1 = "fpt-ca.dll";
+        public const string TOKEN_LIB_NAME_V2 = "fpt-ca-stx.dll";
+        public const string TOKEN_LIB_NAME_V3 = "fptca_v3.dll";
+        public const string TOKEN_LIB_NAME_V4 = "fptca_v4.dll";
         static TokenVersionSettings()
         {
-            tokens.Add(new Token() { ver = TokenVersion.V1, dllName = @"C:\Windows\System32\fpt-ca.dll" });
-            tokens.Add(new Token() { ver = TokenVersion.V2, dllName = @"C:\Windows\System32\fpt-ca-stx.dll" });
-            tokens.Add(new Token() { ver = TokenVersion.V3, dllName = @"C:\Windows\System32\fptca_v3.dll" });
-            tokens.Add(new Token() { ver = TokenVersion.V4, dllName = @"C:\Windows\System32\fptca_v4.dll" });
+            tokens.Add(new Token() { ver = TokenVersion.V1, dllName = @"C:\Windows\System32\" + TOKEN_LIB_NAME_V1 });
+            tokens.Add(new Token() { ver = TokenVersion.V2, dllName = @"C:\Windows\System32\" + TOKEN_LIB_NAME_V2 });
+            tokens.Add(new Token() { ver = TokenVersion.V3, dllName = @"C:\Windows\System32\" + TOKEN_LIB_NAME_V3 });
+            tokens.Add(new Token() { ver = TokenVersion.V4, dllName = @"C:\Windows\System32\" + TOKEN_LIB_NAME_V4 });
         }
     }
 

@@ -1,0 +1,36 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+
+namespace fisca
+{
+    /// <summary>
+    /// One notice: its title, its text and, when url is set, a link that opens it.
+    /// </summary>
+    public partial class FrmNotify_v2 : Form
+    {
+        private readonly string url;
+
+        public FrmNotify_v2(string title, string message, string url)
+        {
+            InitializeComponent();
+            this.url = url;
+            lb_title.Text = title;
+            txt_message.Text = message;
+            link_url.Text = url;
+            link_url.Visible = !string.IsNullOrEmpty(url);
+        }
+
+        private void link_url_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            try
+            {
+                Process.Start(url);
+            }
+            catch (Exception ex)
+            {
+                WinFormsUtils.ShowError(ex.Message);
+            }
+        }
+    }
+}
