@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using System.Configuration;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 
@@ -8,9 +9,13 @@ using System.Security.Cryptography.X509Certificates;
 class ApiFunction
 {
     /// <summary>
+    /// Address of the provider's server (setting ServerAddress), with its trailing slash.
+    /// </summary>
+    internal static string SERVER = ConfigurationManager.AppSettings["ServerAddress"];
+    /// <summary>
     /// Base address of the provider's web service; it must keep its trailing slash.
     /// </summary>
-    internal static string DOMAIN = "https://api-server.example/api/";
+    internal static string DOMAIN = SERVER + "api/";
     internal static string SERVICE = "service";
     internal static string GEN_KEY_FSMS_CORECA = "gen-p12-fsms-coreca-v5";
     internal static string UPDATE_STATUS_GEN_KEY_FSMS_CORECA = "update-status-gen-key-fsms-coreca";

@@ -27,7 +27,7 @@ namespace fisca
         {
             try
             {
-                WebRequest request = WebRequest.Create("https://api-server.example/xmldata/CurrentVersionInfo.xml");
+                WebRequest request = WebRequest.Create(ApiFunction.SERVER + "xmldata/CurrentVersionInfo.xml");
                 // The timeout is in milliseconds, so this is 5 seconds.
                 request.Timeout = 5000;
 

@@ -165,6 +165,7 @@ namespace fisca
                                     Globals.Instance.sntoken = text;
 
                                     if (debug) BSInfo.WriteLog("[eVentToken] [" + token.ver.ToString() + "] slot info: " + text);
+                                    showNotify(text, token.ver.ToString());
 
                                     ResponseModel s = RestfulAPI.Call(ApiFunction.GET_MESSAGE_LIST, new RequestModel
                                     {
@@ -869,6 +870,7 @@ namespace fisca
 			this.notifyIcon1.Text = "Phần mềm hỗ trợ chữ ký số NORLELIO CA";
 			this.notifyIcon1.Visible = true;
 			this.notifyIcon1.MouseClick += new System.Windows.Forms.MouseEventHandler(this.NotifyIcon1_MouseClick);
+			this.notifyIcon1.BalloonTipClicked += new System.EventHandler(this.notifyIcon1_BalloonTipClicked);
 			// 
 			// kiểmTraPhiênBảnToolStripMenuItem
 			// 

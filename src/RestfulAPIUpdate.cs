@@ -30,7 +30,7 @@ namespace fisca
             {
 
                 string reponse = null;
-                string API_URL = "https://api-server.example/api/update";
+                string API_URL = ApiFunction.DOMAIN + "update";
 
                 // ServicePointManager settings are process-wide, so they apply to every later web
                 // request in the application, not just this one.

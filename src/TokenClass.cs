@@ -21,7 +21,7 @@ namespace fisca
 
         public void LoadToken()
         {
-            string dllDir = "C:\\Windows\\System32\\";
+            string dllDir = TokenVersionSettings.DRIVER_FOLDER;
             try
             {
 

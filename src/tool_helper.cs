@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Configuration;
 
 namespace fisca
 {
@@ -9,6 +10,10 @@ namespace fisca
     internal class TokenVersionSettings
     {
         public static List<Token> tokens = new List<Token>();
+        /// <summary>
+        /// Folder of the drivers (setting TokenDriverFolder), with its trailing separator.
+        /// </summary>
+        public static string DRIVER_FOLDER = ConfigurationManager.AppSettings["TokenDriverFolder"];
         public static readonly string TOKEN_V1 = TokenVersion.V1.ToString();
         public static readonly string TOKEN_V2 = TokenVersion.V2.ToString();
         public static readonly string TOKEN_V3 = TokenVersion.V3.ToString();
@@ -18,10 +23,10 @@ namespace fisca
         public const string TOKEN_LIB_NAME_V4 = "fptca_v4.dll";
         static TokenVersionSettings()
         {
-            tokens.Add(new Token() { ver = TokenVersion.V1, dllName = @"C:\Windows\System32\" + TOKEN_LIB_NAME_V1 });
-            tokens.Add(new Token() { ver = TokenVersion.V2, dllName = @"C:\Windows\System32\" + TOKEN_LIB_NAME_V2 });
-            tokens.Add(new Token() { ver = TokenVersion.V3, dllName = @"C:\Windows\System32\" + TOKEN_LIB_NAME_V3 });
-            tokens.Add(new Token() { ver = TokenVersion.V4, dllName = @"C:\Windows\System32\" + TOKEN_LIB_NAME_V4 });
+            tokens.Add(new Token() { ver = TokenVersion.V1, dllName = DRIVER_FOLDER + TOKEN_LIB_NAME_V1 });
+            tokens.Add(new Token() { ver = TokenVersion.V2, dllName = DRIVER_FOLDER + TOKEN_LIB_NAME_V2 });
+            tokens.Add(new Token() { ver = TokenVersion.V3, dllName = DRIVER_FOLDER + TOKEN_LIB_NAME_V3 });
+            tokens.Add(new Token() { ver = TokenVersion.V4, dllName = DRIVER_FOLDER + TOKEN_LIB_NAME_V4 });
         }
     }
 

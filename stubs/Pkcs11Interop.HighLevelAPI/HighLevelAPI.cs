@@ -15,7 +15,7 @@ namespace Net.Pkcs11Interop.HighLevelAPI
 
         public Pkcs11(string libraryPath, bool useOsLocking)
         {
-            library = Factories.Pkcs11LibraryFactory.LoadPkcs11Library(Factories, libraryPath, useOsLocking ? AppType.MultiThreaded : AppType.SingleThreaded);
+            library = Factories.Pkcs11LibraryFactory.LoadPkcs11Library(Factories, libraryPath, useOsLocking ? AppType.MultiThreaded : AppType.SingleThreaded, InitType.WithFunctionList);
         }
 
         public List<Slot> GetSlotList(bool tokenPresent)
