@@ -14,11 +14,11 @@ if [ -n "$need" ]; then
   apt-get update -qq
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need
 fi
-dotnet build src/fisca_cerid.csproj -nologo -v q
+dotnet build src/fisca_cerid.csproj -nologo -v q -clp:ErrorsOnly
 
 serial=$(bash stubs/token/setup.sh)
 export SOFTHSM2_CONF=$root/stubs/token/state/softhsm2.conf
-echo "token stand-in: serial $serial, user PIN 123456, SO PIN 12345678"
+echo "token stand-in: serial $serial"
 
 pids=""
 trap 'kill $pids 2>/dev/null || true' EXIT

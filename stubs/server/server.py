@@ -27,11 +27,15 @@ class Provider:
         self.state_path = os.path.abspath(state_path)
         self.ca_dir = os.path.join(os.path.dirname(self.state_path), 'ca')
         os.makedirs(self.ca_dir, exist_ok=True)
+        self.lock = threading.Lock()
+        self.load()
+
+    def load(self):
+        """Reads the state again, as the offline command may have added to it."""
         self.state = {}
         if os.path.exists(self.state_path):
             with open(self.state_path, encoding='utf-8') as f:
                 self.state = json.load(f)
-        self.lock = threading.Lock()
 
     def save(self):
         with open(self.state_path, 'w', encoding='utf-8') as f:
@@ -160,6 +164,7 @@ class Handler(BaseHTTPRequestHandler):
             return self.reply(200, ('installer stand-in, version %s\n' % data['version']).encode(), 'application/octet-stream')
         if self.path in ('/', '/state'):
             with self.provider.lock:
+                self.provider.load()
                 body = json.dumps(self.provider.state, ensure_ascii=False, indent=1)
             return self.reply(200, body.encode(), 'application/json; charset=utf-8')
         self.reply(404, b'not found', 'text/plain')
@@ -168,6 +173,7 @@ class Handler(BaseHTTPRequestHandler):
         req = json.loads(self.rfile.read(int(self.headers.get('Content-Length') or 0)) or b'{}')
         name = self.path[len('/api/'):] if self.path.startswith('/api/') else None
         with self.provider.lock:
+            self.provider.load()
             resp = self.provider.api(name, req)
             self.provider.save()
         if resp is None:
