@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 """Provider stand-in: a small local server in place of the provider's web service.
 
-  server.py serve [--port 8765] [--data data.json] [--state state/state.json]
+  server.py serve [--port 8765, 0 for a free one] [--data data.json] [--state state/state.json]
   server.py offline --user TAXCODE --password P --serial TOKEN_SERIAL [--cert-serial SN] --out FILE
 
 Its data (accounts, marked tokens and certificates, notices, newest version) is read from the
@@ -22,8 +22,7 @@ def openssl(*args):
 
 class Provider:
     def __init__(self, data_path, state_path):
-        with open(data_path, encoding='utf-8') as f:
-            self.data = json.load(f)
+        self.data_path = data_path
         self.state_path = os.path.abspath(state_path)
         self.ca_dir = os.path.join(os.path.dirname(self.state_path), 'ca')
         os.makedirs(self.ca_dir, exist_ok=True)
@@ -31,7 +30,10 @@ class Provider:
         self.load()
 
     def load(self):
-        """Reads the state again, as the offline command may have added to it."""
+        """Reads data and state again: the data may have been marked, and the offline command
+        may have added to the state."""
+        with open(self.data_path, encoding='utf-8') as f:
+            self.data = json.load(f)
         self.state = {}
         if os.path.exists(self.state_path):
             with open(self.state_path, encoding='utf-8') as f:
@@ -154,6 +156,8 @@ class Handler(BaseHTTPRequestHandler):
         self.wfile.write(body)
 
     def do_GET(self):
+        with self.provider.lock:
+            self.provider.load()
         data = self.provider.data
         if self.path == '/xmldata/CurrentVersionInfo.xml':
             url = 'http://%s/download/%s' % (self.headers['Host'], data['installer'])
@@ -164,7 +168,6 @@ class Handler(BaseHTTPRequestHandler):
             return self.reply(200, ('installer stand-in, version %s\n' % data['version']).encode(), 'application/octet-stream')
         if self.path in ('/', '/state'):
             with self.provider.lock:
-                self.provider.load()
                 body = json.dumps(self.provider.state, ensure_ascii=False, indent=1)
             return self.reply(200, body.encode(), 'application/json; charset=utf-8')
         self.reply(404, b'not found', 'text/plain')
