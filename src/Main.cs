@@ -293,6 +293,7 @@ namespace fisca
                     {
                         if (debug) BSInfo.WriteLog("[ProcessToken] [" + tokenVersion + "] [GRLT][loginSO] error: " + err);
                     }
+                    TokenHeper.logout(session);
 
                     try
                     {

@@ -59,7 +59,6 @@ namespace fisca.Tests
             MarkLocked(StandIns.SoPin, StandIns.UserPin);
 
             ProcessToken();
-            TokenHeper.logout(standIns.Session);
 
             Assert.True(TokenHeper.loginUser(standIns.Session, StandIns.UserPin, out err), err);
             TokenHeper.logout(standIns.Session);
