@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace fisca
@@ -46,8 +47,10 @@ namespace fisca
             label.Text = text;
             label.Font = font;
             label.ForeColor = color;
-            label.AutoSize = true;
-            label.MaximumSize = new Size(flp_messages.ClientSize.Width - 30, 0);
+            // Sized from the text rather than measured: Mono measures text on one shared surface,
+            // which a popup built on the token watcher's thread may use at the same time.
+            int lines = text.Split('\n').Sum(line => line.Length / 80 + 1);
+            label.Size = new Size(flp_messages.ClientSize.Width - 30, lines * (font.Height + 2));
             flp_messages.Controls.Add(label);
         }
 
@@ -55,7 +58,7 @@ namespace fisca
         {
             LinkLabel link = new LinkLabel();
             link.Text = url;
-            link.AutoSize = true;
+            link.Size = new Size(flp_messages.ClientSize.Width - 30, Font.Height + 4);
             link.LinkClicked += Link_LinkClicked;
             flp_messages.Controls.Add(link);
         }
