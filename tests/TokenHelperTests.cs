@@ -46,9 +46,10 @@ namespace fisca.Tests
             Assert.True(token.loginSO(StandIns.SoPin), token.lastError);
             token.deleteCertificate(cert);
             Assert.DoesNotContain(token.getListCerificate() ?? new System.Collections.Generic.List<X509Certificate2>(), c => c.Thumbprint == cert.Thumbprint);
-            Assert.True(token.InitPin(StandIns.UserPin), token.lastError);
+            Assert.True(token.InitPin("135790"), token.lastError);
             TokenHeper.logout(standIns.Session);
-            Assert.True(TokenHeper.loginUser(standIns.Session, StandIns.UserPin, out string err), err);
+            Assert.True(TokenHeper.loginUser(standIns.Session, "135790", out string err), err);
+            Assert.True(TokenHeper.changePinToken(standIns.Session, StandIns.UserPin, "135790", out err), err);
             TokenHeper.logout(standIns.Session);
         }
 

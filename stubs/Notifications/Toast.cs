@@ -25,7 +25,7 @@ namespace Microsoft.Toolkit.Uwp.Notifications
             return s.Replace("%3D", "=").Replace("%3B", ";").Replace("%25", "%");
         }
 
-        public void Add(string key, string value)
+        internal void Add(string key, string value)
         {
             values[key] = value;
         }

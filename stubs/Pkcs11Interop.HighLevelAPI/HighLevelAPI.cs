@@ -54,7 +54,7 @@ namespace Net.Pkcs11Interop.HighLevelAPI
         }
     }
 
-    public class Session : IDisposable
+    public class Session
     {
         private readonly ISession session;
 
@@ -106,8 +106,6 @@ namespace Net.Pkcs11Interop.HighLevelAPI
             publicKeyHandle = new ObjectHandle(publicKey);
             privateKeyHandle = new ObjectHandle(privateKey);
         }
-
-        public void Dispose() { session.Dispose(); }
     }
 
     public class ObjectHandle
