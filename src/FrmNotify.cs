@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -65,14 +63,7 @@ namespace fisca
 
         private void Link_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            try
-            {
-                Process.Start(((LinkLabel)sender).Text);
-            }
-            catch (Exception ex)
-            {
-                WinFormsUtils.ShowError(ex.Message);
-            }
+            WinFormsUtils.OpenLink(((LinkLabel)sender).Text);
         }
     }
 }

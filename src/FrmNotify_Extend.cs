@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 
@@ -27,14 +26,7 @@ namespace fisca
 
         private void btn_contact_Click(object sender, EventArgs e)
         {
-            try
-            {
-                Process.Start(url);
-            }
-            catch (Exception ex)
-            {
-                WinFormsUtils.ShowError(ex.Message);
-            }
+            WinFormsUtils.OpenLink(url);
         }
     }
 }

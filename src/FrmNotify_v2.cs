@@ -1,5 +1,3 @@
-using System;
-using System.Diagnostics;
 using System.Windows.Forms;
 
 namespace fisca
@@ -9,12 +7,9 @@ namespace fisca
     /// </summary>
     public partial class FrmNotify_v2 : Form
     {
-        private readonly string url;
-
         public FrmNotify_v2(string title, string message, string url)
         {
             InitializeComponent();
-            this.url = url;
             lb_title.Text = title;
             txt_message.Text = message;
             link_url.Text = url;
@@ -23,14 +18,7 @@ namespace fisca
 
         private void link_url_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            try
-            {
-                Process.Start(url);
-            }
-            catch (Exception ex)
-            {
-                WinFormsUtils.ShowError(ex.Message);
-            }
+            WinFormsUtils.OpenLink(link_url.Text);
         }
     }
 }

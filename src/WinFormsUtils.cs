@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Windows.Forms;
 
 namespace fisca
@@ -23,6 +24,21 @@ namespace fisca
         public static void ShowInfo(string message)
         {
             MessageBox.Show(message, Caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        /// <summary>
+        /// Opens a link of the provider's notices; a failure is shown, not thrown.
+        /// </summary>
+        public static void OpenLink(string url)
+        {
+            try
+            {
+                Process.Start(url);
+            }
+            catch (Exception ex)
+            {
+                ShowError(ex.Message);
+            }
         }
 
         public static DialogResult AskQuestion(Form owner, string question)
