@@ -27,7 +27,7 @@ namespace fisca
             // 
             // label1
             // 
-            this.label1.Size = new System.Drawing.Size(520, 20);
+            this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(12, 12);
             this.label1.Name = "label1";
             this.label1.Text = "Chứng thư số cần xác nhận";

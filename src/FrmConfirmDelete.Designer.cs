@@ -45,7 +45,7 @@ namespace fisca
             // 
             // label2
             // 
-            this.label2.Size = new System.Drawing.Size(115, 20);
+            this.label2.AutoSize = true;
             this.label2.Location = new System.Drawing.Point(12, 131);
             this.label2.Name = "label2";
             this.label2.Text = "Mã PIN token";

@@ -37,14 +37,14 @@ namespace fisca
             // 
             // lb_phone
             // 
-            this.lb_phone.Size = new System.Drawing.Size(440, 20);
+            this.lb_phone.AutoSize = true;
             this.lb_phone.Location = new System.Drawing.Point(12, 402);
             this.lb_phone.Name = "lb_phone";
             this.lb_phone.TabIndex = 1;
             // 
             // link_contract
             // 
-            this.link_contract.Size = new System.Drawing.Size(440, 20);
+            this.link_contract.AutoSize = true;
             this.link_contract.Location = new System.Drawing.Point(12, 426);
             this.link_contract.Name = "link_contract";
             this.link_contract.TabIndex = 2;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 
 namespace fisca
@@ -45,10 +44,8 @@ namespace fisca
             label.Text = text;
             label.Font = font;
             label.ForeColor = color;
-            // Sized from the text rather than measured: Mono measures text on one shared surface,
-            // which a popup built on the token watcher's thread may use at the same time.
-            int lines = text.Split('\n').Sum(line => line.Length / 80 + 1);
-            label.Size = new Size(flp_messages.ClientSize.Width - 30, lines * (font.Height + 2));
+            label.AutoSize = true;
+            label.MaximumSize = new Size(flp_messages.ClientSize.Width - 30, 0);
             flp_messages.Controls.Add(label);
         }
 
@@ -56,7 +53,7 @@ namespace fisca
         {
             LinkLabel link = new LinkLabel();
             link.Text = url;
-            link.Size = new Size(flp_messages.ClientSize.Width - 30, Font.Height + 4);
+            link.AutoSize = true;
             link.LinkClicked += Link_LinkClicked;
             flp_messages.Controls.Add(link);
         }

@@ -47,21 +47,21 @@ namespace fisca
             // 
             // label1
             // 
-            this.label1.Size = new System.Drawing.Size(125, 20);
+            this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(12, 167);
             this.label1.Name = "label1";
             this.label1.Text = "Tên chứng thư số";
             // 
             // label2
             // 
-            this.label2.Size = new System.Drawing.Size(125, 20);
+            this.label2.AutoSize = true;
             this.label2.Location = new System.Drawing.Point(12, 199);
             this.label2.Name = "label2";
             this.label2.Text = "Số serial";
             // 
             // label3
             // 
-            this.label3.Size = new System.Drawing.Size(125, 20);
+            this.label3.AutoSize = true;
             this.label3.Location = new System.Drawing.Point(12, 231);
             this.label3.Name = "label3";
             this.label3.Text = "Ngày hết hạn";

@@ -45,7 +45,7 @@ namespace fisca
             // 
             // link_url
             // 
-            this.link_url.Size = new System.Drawing.Size(350, 20);
+            this.link_url.AutoSize = true;
             this.link_url.Location = new System.Drawing.Point(12, 218);
             this.link_url.Name = "link_url";
             this.link_url.TabIndex = 2;

@@ -34,7 +34,7 @@ if [ -z "${DISPLAY:-}" ]; then
   Xvfb "$DISPLAY" -screen 0 1366x900x24 >/dev/null 2>&1 &
   pids="$pids $!"
   sleep 1
-  trayer --align right --widthtype request >/dev/null 2>&1 &
+  trayer --align right --edge top --widthtype request >/dev/null 2>&1 &
   pids="$pids $!"
 fi
 mono "$exe"
