@@ -1,16 +1,18 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Serialization;
 using System.Security.Cryptography.X509Certificates;
-using System.Text;
+using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace fisca.Tests
 {
     /// <summary>
-    /// Jobs 10, 6 and 11: certificates loaded onto the token online and offline, and removed.
+    /// Certificates loaded onto the token in the token window, online with an account and offline
+    /// from an encrypted file, and confirmed with FrmConfirm.
     /// </summary>
     [Collection("stand-ins")]
     public class CertificateTests
@@ -23,86 +25,74 @@ namespace fisca.Tests
         }
 
         [Fact]
-        public void IssuedPkcs12_IsImportedListedAndFoundBySerial()
+        public void GenOnline_LoadsTheIssuedCertificateAfterRemovingAnotherTaxCode()
         {
-            X509Certificate2 cert = standIns.ImportIssued("0100000002", "test@2");
+            X509Certificate2 first = standIns.LoadOnline("0100000001", "test@1", out List<string> seen);
+            Assert.Contains("Nạp chứng thư số thành công", seen.Last());
+            Assert.Equal(first.Thumbprint, Helpers.getCerificateBySN(standIns.Session, first.SerialNumber, out _, out _).Thumbprint);
+            JToken report = standIns.State["gen_reports"].Last;
+            Assert.True((bool)report["Status"]);
+            Assert.Equal((string)standIns.State["issued"][first.SerialNumber]["RequestID"], (string)report["RequestID"]);
 
-            Assert.Contains(TokenHeper.getListCerificate(standIns.Session, out string err), c => c.Thumbprint == cert.Thumbprint);
-            X509Certificate2 found = Helpers.getCerificateBySN(standIns.Session, cert.SerialNumber, out byte[] id, out string label);
-            Assert.Equal(cert.Thumbprint, found.Thumbprint);
-            Assert.Equal(20, id.Length);
-            Assert.Equal(cert.SerialNumber, label);
-            Assert.Contains("MST:0100000002", cert.Subject);
-        }
+            Exception e = Assert.Throws<Exception>(() => standIns.InTokenWindow(window => StandIns.GenOnline(window, "0100000001", "wrong"), Dialogs.Answer(DialogResult.No)));
+            Assert.Equal("Tài khoản hoặc mật khẩu không chính xác", e.Message);
 
-        [Fact]
-        public void ChangePinToken_SetsTheNewPin()
-        {
-            Assert.True(TokenHeper.loginUser(standIns.Session, StandIns.UserPin, out string err), err);
-            Assert.True(TokenHeper.changePinToken(standIns.Session, "246810", StandIns.UserPin, out err), err);
-            TokenHeper.logout(standIns.Session);
-            Assert.False(TokenHeper.loginUser(standIns.Session, StandIns.UserPin, out err));
-            Assert.True(TokenHeper.loginUser(standIns.Session, "246810", out err), err);
+            standIns.LoadOnline("0100000002", "test@2", out seen);
+            Assert.Contains("mã số thuế khác", seen[0]);
+            Assert.DoesNotContain(standIns.Certificates(), c => c.Thumbprint == first.Thumbprint);
+            Assert.True(TokenHeper.loginUser(standIns.Session, "246810", out string err), err);
             Assert.True(TokenHeper.changePinToken(standIns.Session, StandIns.UserPin, "246810", out err), err);
             TokenHeper.logout(standIns.Session);
         }
 
         [Fact]
-        public void WrongAccountPassword_GivesTheProvidersMessage()
+        public void GenOffline_LoadsAFileOfThisTokenOrOfOneOfItsCertificates()
         {
-            ResponseModel response = RestfulAPI.Call(ApiFunction.GEN_KEY_FSMS_CORECA, new RequestModel { username = "0100000001", password = "wrong" });
-            Assert.NotEqual(0, response.ResponseCode);
-            Assert.Equal("Tài khoản hoặc mật khẩu không chính xác", response.ResponseMessage);
+            X509Certificate2 plain = GenOffline(Offline(standIns.Serial));
+            Assert.Contains("MST:0100000001", plain.Subject);
+            Globals.Instance.arrCert = new List<X509Certificate2> { plain };
+            GenOffline(Offline(standIns.Serial, "--cert-serial", plain.SerialNumber));
+
+            Exception e = Assert.Throws<Exception>(() => GenOffline(Offline("OTHER" + standIns.Serial)));
+            Assert.Contains("File bù hạn và thông tin token không khớp!", e.Message);
         }
 
-        [Fact]
-        public void DeleteCertificate_RemovesExactlyThatCertificate()
+        private string Offline(string serial, params string[] more)
         {
-            X509Certificate2 kept = standIns.ImportIssued("0100000001", "test@1");
-            X509Certificate2 removed = standIns.ImportIssued("0100000001", "test@1");
-            Assert.True(TokenHeper.loginUser(standIns.Session, StandIns.UserPin, out string err), err);
-            try
-            {
-                TokenHeper.deleteCertificate(standIns.Session, removed);
-                var left = TokenHeper.getListCerificate(standIns.Session, out err).Select(c => c.Thumbprint).ToList();
-                Assert.Contains(kept.Thumbprint, left);
-                Assert.DoesNotContain(removed.Thumbprint, left);
-                Exception e = Assert.Throws<Exception>(() => TokenHeper.deleteCertificate(standIns.Session, removed));
-                Assert.Equal("Certificate not found in token", e.Message);
-
-                Helpers.getCerificateBySN(standIns.Session, kept.SerialNumber, out byte[] id, out string label);
-                Helpers.DeleteCertificate(standIns.Session, kept);
-                Assert.Null(Helpers.getCerificateBySN(standIns.Session, kept.SerialNumber, out _, out _));
-                Assert.Equal("Not found Object By ID", Assert.Throws<Exception>(() => Helpers.DeleteObjectById(standIns.Session, id)).Message);
-            }
-            finally
-            {
-                TokenHeper.logout(standIns.Session);
-            }
-        }
-
-        [Fact]
-        public void OfflineFile_IsDecryptedWithTheTokenSerialAsSalt()
-        {
-            MainProcess form = (MainProcess)FormatterServices.GetUninitializedObject(typeof(MainProcess));
-            MethodInfo decrypt = typeof(MainProcess).GetMethod("AES_Decrypt", BindingFlags.NonPublic | BindingFlags.Instance);
-            Func<string, string, string, byte[]> open = (file, password, salt) =>
-                (byte[])decrypt.Invoke(form, new object[] { Convert.FromBase64String(File.ReadAllText(file)), Encoding.UTF8.GetBytes(password), salt });
-            string plain = Path.Combine(standIns.Dir, "plain.dat"), withCert = Path.Combine(standIns.Dir, "with-cert.dat");
-            string certSerial = "5A0B";
-            Offline(plain);
-            Offline(withCert, "--cert-serial", certSerial.ToLower());
-
-            byte[] pkcs12 = open(plain, "test@1", standIns.Serial);
-            Assert.Contains("MST:0100000001", new X509Certificate2(pkcs12, "test@1").Subject);
-            Assert.NotNull(new X509Certificate2(open(withCert, "test@1", standIns.Serial + certSerial), "test@1"));
-            Assert.Null(open(plain, "test@2", standIns.Serial));
-        }
-
-        private void Offline(string file, params string[] more)
-        {
+            string file = Path.Combine(standIns.Dir, Guid.NewGuid() + ".dat");
             StandIns.Run("python3", new[] { StandIns.Server, "offline", "--data", standIns.DataPath, "--state", standIns.StatePath,
-                "--user", "0100000001", "--password", "test@1", "--serial", standIns.Serial, "--out", file }.Concat(more).ToArray());
+                "--user", "0100000001", "--password", "test@1", "--serial", serial, "--out", file }.Concat(more).ToArray());
+            return file;
+        }
+
+        private X509Certificate2 GenOffline(string file)
+        {
+            List<X509Certificate2> before = standIns.Certificates();
+            List<string> seen = standIns.InTokenWindow(window =>
+            {
+                Dialogs.Fill(window, "txt_genoff_filepath", file);
+                Dialogs.Fill(window, "txt_genoff_mk", "test@1");
+                Dialogs.Fill(window, "txt_genoff_mktoken", StandIns.UserPin);
+                typeof(MainProcess).GetMethod("process_genoff", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, null);
+            }, Dialogs.Answer(DialogResult.OK));
+            Assert.Contains("Nạp chứng thư số thành công", seen.Single());
+            return standIns.Certificates().Single(c => !before.Any(b => b.Thumbprint == c.Thumbprint));
+        }
+
+        [Fact]
+        public void FrmConfirm_ConfirmsTheSelectedCertificateAndClosesWithOk()
+        {
+            X509Certificate2 cert = standIns.LoadOnline("0100000001", "test@1", out _);
+            DialogResult result = DialogResult.None;
+            List<string> seen = Dialogs.Run(() => result = new FrmConfirm(new List<X509Certificate2> { cert }).ShowDialog(), form =>
+            {
+                if (form is FrmConfirm) Dialogs.Press(form, "btn_confirm");
+                else form.DialogResult = DialogResult.OK;
+                return true;
+            });
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Contains("Xác nhận chứng thư số thành công", seen[0]);
+            Assert.True((bool)standIns.State["issued"][cert.SerialNumber]["confirmed"]);
         }
     }
 }

@@ -5,6 +5,9 @@ using Xunit;
 
 namespace fisca.Tests
 {
+    /// <summary>
+    /// The rules of Helpers that need no token: DigestInfo, PKCS#11 error messages and passcodes.
+    /// </summary>
     public class HelpersTests
     {
         [Fact]

@@ -1,22 +1,115 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Windows.Forms;
 using Xunit;
 
 namespace fisca.Tests
 {
     /// <summary>
-    /// Jobs 13 and 16, the update service of job 18, and the tax code rule of the notices.
+    /// The tray program: its start and token watcher, the tray click, the update check and update
+    /// service, the installer, the log files and the tax code rule of the notices.
     /// </summary>
     [Collection("stand-ins")]
     public class ProgramTests
     {
+        private const string UpdateQuestion = "Đã có bản cập nhật";
         private readonly StandIns standIns;
 
         public ProgramTests(StandIns standIns)
         {
             this.standIns = standIns;
+        }
+
+        [Fact]
+        public void Start_ShowsTheNoticeHighestOrderFirstAndTheWatcherTakesTheToken()
+        {
+            Main main = null;
+            int questions = 0;
+            List<string> seen = Dialogs.Run(() => Application.Run(main = new Main(false)), form =>
+            {
+                if (Dialogs.Text(form)?.StartsWith(UpdateQuestion) == true && ++questions == 2)
+                    main.BeginInvoke(new Action(main.Close));
+                form.DialogResult = DialogResult.Cancel;
+                return true;
+            });
+
+            Assert.Contains(UpdateQuestion, seen[0]);
+            Assert.InRange(seen[1].IndexOf("High order"), 0, seen[1].IndexOf("Low order"));
+            Assert.Equal(2, seen.Count(s => s.Contains("High order")));
+            Assert.Equal(standIns.Serial, Globals.Instance.sntoken);
+            Assert.Equal("V4", Globals.Instance.versiontoken);
+            Assert.NotNull(Globals.Instance.sessionCurenrt);
+        }
+
+        [Fact]
+        public void TrayClick_OpensTheTokenWindowOnlyWithAToken()
+        {
+            Main main = (Main)FormatterServices.GetUninitializedObject(typeof(Main));
+            Action click = () => typeof(Main).GetMethod("NotifyIcon1_MouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { null, null });
+            Globals.Instance.sessionCurenrt = null;
+            Assert.Contains("Token không được cắm vào", Dialogs.Run(click, Dialogs.Answer(DialogResult.OK)).Single());
+
+            Globals.Instance.sessionCurenrt = standIns.Session;
+            Globals.Instance.sntoken = standIns.Serial;
+            Globals.Instance.versiontoken = "V4";
+            string[] shown = null;
+            Dialogs.Run(click, form =>
+            {
+                shown = new[] { "txt_info_serial", "txt__info_version", "txt_info_name" }.Select(name => Dialogs.Text(form, name)).ToArray();
+                if (shown[0] == "") return false;
+                Globals.Instance.sntoken = string.Empty;
+                return true;
+            });
+            Assert.Equal(new[] { standIns.Serial, "V4", "Token Orbis CA" }, shown);
+        }
+
+        [Fact]
+        public void CheckUpdate_AsksForANewerVersionAndDownloadsIt()
+        {
+            string installer = Path.Combine(Path.GetTempPath(), "NORLELIO CA", "NORLELIO_Installer.exe");
+            if (File.Exists(installer)) File.Delete(installer);
+            int logged = Log("Token-log-").Length;
+
+            Assert.Contains(UpdateQuestion, Dialogs.Run(() => new Main(false), Dialogs.Answer(DialogResult.Yes))[0]);
+            Assert.Equal("installer stand-in, version 2.3.4.5\n", File.ReadAllText(installer));
+            Assert.Contains(Log("Token-log-").Skip(logged), line => line.EndsWith("] [checkUpdate] Exception: No signed-in user's desktop in this session"));
+
+            string[] panel = null;
+            standIns.InTokenWindow(window => panel = new[] { "lb_cn_vercurent", "lb_cn_versionserver", "lb_cn_trangthai" }.Select(name => Dialogs.Text(window, name)).ToArray(), Dialogs.Answer(DialogResult.Cancel));
+            Assert.Equal(new[] { BSInfo.AppVersion, "2.3.4.5", "Cần cập nhật phiên bản mới" }, panel);
+
+            standIns.EditData(d => d["version"] = BSInfo.AppVersion);
+            try
+            {
+                Assert.Contains("High order", Dialogs.Run(() => new Main(false), Dialogs.Answer(DialogResult.Yes)).Single());
+            }
+            finally
+            {
+                standIns.EditData(d => d["version"] = "2.3.4.5");
+            }
+        }
+
+        [Fact]
+        public void Logs_AppendTimedLinesToTheDaysFiles()
+        {
+            foreach (var (write, name) in new (Func<string, bool>, string)[] { (BSInfo.WriteLog, "Token-log-"), (BSInfo.WriteLogError, "Token-log-error-") })
+            {
+                string first = Guid.NewGuid().ToString(), second = Guid.NewGuid().ToString();
+                Assert.True(write(first) && write(second));
+                string[] lines = Log(name);
+                Assert.Matches(@"^\[\d\d:\d\d:\d\d\] " + first + "$", lines.Single(line => line.Contains(first)));
+                Assert.Contains(lines, line => line.EndsWith("] " + second));
+            }
+        }
+
+        private static string[] Log(string name)
+        {
+            string file = Path.Combine(Path.GetTempPath(), name + DateTime.Now.ToString("dd-MM-yyyy") + ".log");
+            return File.Exists(file) ? File.ReadAllLines(file) : new string[0];
         }
 
         [Fact]
@@ -61,23 +154,12 @@ namespace fisca.Tests
             Assert.DoesNotContain("fisca_cerid", File.ReadAllText(values));
         }
 
-        private static void InstallUtil(string home, string exe, string option = null)
+        private static void InstallUtil(string home, string exe, params string[] options)
         {
             // installutil takes an argument that starts with '/' as an option, so the program is
             // named from its own folder.
-            ProcessStartInfo info = new ProcessStartInfo("mono", "/usr/lib/mono/4.5/installutil.exe " + option + " " + Path.GetFileName(exe))
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                WorkingDirectory = Path.GetDirectoryName(exe)
-            };
-            info.EnvironmentVariables["HOME"] = home;
-            using (Process p = Process.Start(info))
-            {
-                string output = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                Assert.True(p.ExitCode == 0, output);
-            }
+            StandIns.Run("env", new[] { "-C", Path.GetDirectoryName(exe), "HOME=" + home, "mono", "/usr/lib/mono/4.5/installutil.exe" }
+                .Concat(options).Concat(new[] { Path.GetFileName(exe) }).ToArray());
         }
 
         [Theory]

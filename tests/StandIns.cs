@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Security.Cryptography.X509Certificates;
+using System.Windows.Forms;
 using Net.Pkcs11Interop.HighLevelAPI;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -62,21 +66,54 @@ namespace fisca.Tests
             File.WriteAllText(DataPath, data.ToString());
         }
 
-        /// <summary>A certificate the provider issued to the account, with its key, imported as the program does.</summary>
-        public X509Certificate2 ImportIssued(string account, string password)
+        public List<X509Certificate2> Certificates() => TokenHeper.getListCerificate(Session, out _) ?? new List<X509Certificate2>();
+
+        /// <summary>
+        /// Runs a job in the token window (MainProcess) as a click in it would, with this token in
+        /// Globals; the window closes as the program closes it when the token goes, and the token is
+        /// logged out after.
+        /// </summary>
+        public List<string> InTokenWindow(Action<MainProcess> job, Func<Form, bool> answer)
         {
-            ResponseModel response = RestfulAPI.Call(ApiFunction.GEN_KEY_FSMS_CORECA, new RequestModel { username = account, password = password, SNToken = Serial });
-            X509Certificate2 cert = new X509Certificate2(Convert.FromBase64String(response.Data), password, X509KeyStorageFlags.Exportable);
-            Assert.True(TokenHeper.loginUser(Session, UserPin, out string err), err);
+            Globals.Instance.sessionCurenrt = Session;
+            Globals.Instance.sntoken = Serial;
+            Globals.Instance.versiontoken = "V4";
             try
             {
-                Helpers.ImportP12(Session, cert.SerialNumber, Session.GenerateRandom(20), cert);
+                return Dialogs.Run(() =>
+                {
+                    MainProcess window = new MainProcess();
+                    Exception error = null;
+                    window.Shown += (sender, e) =>
+                    {
+                        try { job(window); } catch (Exception ex) { error = ex; }
+                        Globals.Instance.sntoken = string.Empty;
+                    };
+                    window.ShowDialog();
+                    if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+                }, form => !(form is MainProcess) && answer(form));
             }
             finally
             {
                 TokenHeper.logout(Session);
             }
-            return cert;
+        }
+
+        /// <summary>"Sinh khóa Online" with the fields filled as a user would.</summary>
+        public static void GenOnline(MainProcess window, string account, string password)
+        {
+            Dialogs.Fill(window, "txt_genonl_tk", account);
+            Dialogs.Fill(window, "txt_genonl_mk", password);
+            Dialogs.Fill(window, "txt_genonl_mktoken", UserPin);
+            typeof(MainProcess).GetMethod("process_genonl", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, null);
+        }
+
+        /// <summary>Loads a certificate the provider issues to the account through "Sinh khóa Online", answering Yes, and returns it.</summary>
+        public X509Certificate2 LoadOnline(string account, string password, out List<string> seen)
+        {
+            List<X509Certificate2> before = Certificates();
+            seen = InTokenWindow(window => GenOnline(window, account, password), Dialogs.Answer(DialogResult.Yes));
+            return Certificates().Single(c => !before.Any(b => b.Thumbprint == c.Thumbprint));
         }
 
         public static string Args(params string[] args) => string.Join(" ", args.Select(a => "\"" + a + "\""));

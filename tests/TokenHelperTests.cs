@@ -7,7 +7,8 @@ using Xunit;
 namespace fisca.Tests
 {
     /// <summary>
-    /// Job 18: the token helpers a caller uses, on the token stand-in.
+    /// The token helpers the program offers a caller (InitToken, TokenClass, Helpers, TokenHeper),
+    /// on the token stand-in.
     /// </summary>
     [Collection("stand-ins")]
     public class TokenHelperTests
@@ -35,7 +36,7 @@ namespace fisca.Tests
         [Fact]
         public void TokenClass_OpensListsDeletesAndResetsThePinAsSo()
         {
-            X509Certificate2 cert = standIns.ImportIssued("0100000002", "test@2");
+            X509Certificate2 cert = standIns.LoadOnline("0100000001", "test@1", out _);
             TokenClass token = new TokenClass(TokenVersion.V4.ToString());
             Assert.True(token.openSession(), token.lastError);
             Assert.Equal(standIns.Serial, token.SN);
