@@ -7,9 +7,9 @@ using System.Linq;
 
 namespace Microsoft.Toolkit.Uwp.Notifications
 {
-    public enum ToastDuration { Short, Long }
+    public enum ToastDuration { Long }
 
-    public enum ToastActivationType { Foreground, Background, Protocol }
+    public enum ToastActivationType { Foreground }
 
     public class ToastArguments
     {
@@ -87,7 +87,7 @@ namespace Microsoft.Toolkit.Uwp.Notifications
     {
         private readonly List<string> lines = new List<string>();
         private readonly List<ToastButton> buttons = new List<ToastButton>();
-        private ToastDuration duration = ToastDuration.Short;
+        private ToastDuration duration;
         private string launch;
         private ToastActivationType activation;
 
@@ -128,7 +128,7 @@ namespace Microsoft.Toolkit.Uwp.Notifications
 
     public class ToastActivatedEventArgs
     {
-        public string Argument { get; set; }
+        public string Argument { get; }
     }
 
     public static class ToastNotificationManagerCompat
