@@ -25,7 +25,6 @@ namespace fisca.Tests
         public static readonly string Root = FindRoot();
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "fisca-tests-" + Guid.NewGuid().ToString("N"));
         public readonly string Serial;
-        public readonly string Driver;
         public readonly Session Session;
         private readonly Process server;
 
@@ -48,8 +47,7 @@ namespace fisca.Tests
             TokenVersionSettings.DRIVER_FOLDER = Path.Combine(Dir, "drivers") + "/";
             foreach (Token token in TokenVersionSettings.tokens)
                 token.dllName = TokenVersionSettings.DRIVER_FOLDER + Path.GetFileName(token.dllName.Replace('\\', '/'));
-            Driver = TokenVersionSettings.tokens.Last().dllName;
-            Session = new Pkcs11(Driver, true).GetSlotList(true)[0].OpenSession(false);
+            Session = new Pkcs11(TokenVersionSettings.tokens.Last().dllName, true).GetSlotList(true)[0].OpenSession(false);
         }
 
         public static string Server => Path.Combine(Root, "stubs", "server", "server.py");
