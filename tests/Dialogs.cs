@@ -43,9 +43,9 @@ namespace fisca.Tests
             thread.Start();
             for (DateTime end = DateTime.Now.AddMinutes(2); !thread.Join(100);)
             {
-                Assert.True(DateTime.Now < end, "The job did not end; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.Name)));
                 Form[] open;
                 try { open = Application.OpenForms.Cast<Form>().ToArray(); } catch (InvalidOperationException) { continue; }
+                if (DateTime.Now >= end) Assert.Fail("The job did not end; open: " + string.Join(", ", open.Select(f => f.Name)));
                 foreach (Form form in open.Where(f => f.Visible && f.Modal))
                     lock (taken)
                         if (taken.Add(form))
