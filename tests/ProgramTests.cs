@@ -31,8 +31,9 @@ namespace fisca.Tests
             int questions = 0;
             List<string> seen = Dialogs.Run(() => Application.Run(main = new Main(false)), form =>
             {
+                // Mono drops a close while a dialog disables the form, so it is tried until it holds.
                 if (Dialogs.Text(form)?.StartsWith(UpdateQuestion) == true && ++questions == 2)
-                    main.BeginInvoke(new Action(main.Close));
+                    main.BeginInvoke(new Action(() => new Timer { Interval = 100, Enabled = true }.Tick += (s, e) => main.Close()));
                 form.DialogResult = DialogResult.Cancel;
                 return true;
             });
