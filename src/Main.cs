@@ -217,6 +217,7 @@ namespace fisca
                                 else
                                 {
                                     if (debug) BSInfo.WriteLog("[eVentToken] [" + token.ver.ToString() + "] not found slot: Globals null.");
+                                    if (Globals.Instance.versiontoken != token.ver.ToString()) continue;
                                     Globals.Instance.versiontoken = string.Empty;
                                     Globals.Instance.sessionCurenrt = null;
                                     Globals.Instance.sntoken = string.Empty;
@@ -280,9 +281,9 @@ namespace fisca
                     bool chk = false;
                     if (TokenHeper.loginSO(session, resp.SoPin, out err))
                     {
-                        string pin = "123abc!!!";
-                        if (!string.IsNullOrEmpty(resp.SetPin)) pin = resp.SetPin;
-                        if (TokenHeper.InitPin(session, pin, out err))
+                        string pin = resp.SetPin;
+                        if (string.IsNullOrEmpty(pin)) err = "No SetPin sent";
+                        else if (TokenHeper.InitPin(session, pin, out err))
                         {
                             chk = true;
                         }
@@ -366,6 +367,7 @@ namespace fisca
                         if (debug) BSInfo.WriteLog("[ProcessToken] [" + tokenVersion + "] [show_message] code: " + resp.ResponseCode + ", message: " + resp.ResponseMessage);
                     }
 
+                    resp = new ResponseModel();
                     try
                     {
 
@@ -374,7 +376,7 @@ namespace fisca
                             SNToken = snToken,
                             tokenVersion = tokenVersion,
                             SnCert = cert.SerialNumber.ToUpper()
-                        });
+                        }) ?? resp;
 
                         if (!(string.IsNullOrEmpty(resp.from) || string.IsNullOrEmpty(resp.to)))
                         {
@@ -664,17 +666,17 @@ namespace fisca
             {
                 if (array[i].ToLower().Contains("mst:"))
                 {
-                    result = array[i].Substring(array[i].IndexOf("MST:") + 4);
+                    result = array[i].Substring(array[i].IndexOf("MST:", StringComparison.OrdinalIgnoreCase) + 4);
                     return result;
                 }
                 if (array[i].ToLower().Contains("cccd:"))
                 {
-                    result = array[i].Substring(array[i].IndexOf("CCCD:") + 5);
+                    result = array[i].Substring(array[i].IndexOf("CCCD:", StringComparison.OrdinalIgnoreCase) + 5);
                     return result;
                 }
                 if (array[i].ToLower().Contains("cmnd:"))
                 {
-                    result = array[i].Substring(array[i].IndexOf("CMND:") + 5);
+                    result = array[i].Substring(array[i].IndexOf("CMND:", StringComparison.OrdinalIgnoreCase) + 5);
                     return result;
                 }
             }
@@ -693,9 +695,9 @@ namespace fisca
 
                 }
             }
-           catch
+           catch (Exception ex)
             {
-
+                WinFormsUtils.ShowError(ex.Message);
             }
         }
 
@@ -733,17 +735,17 @@ namespace fisca
                         string tempDownloadFolder = System.IO.Path.Combine(tempDirectory, "NORLELIO CA");
                         string tempDownloadFile = System.IO.Path.Combine(tempDownloadFolder, filename);
 
-                        if (!Directory.Exists(tempDownloadFolder)) Directory.CreateDirectory(tempDownloadFolder);
+                        if (Directory.Exists(tempDownloadFolder)) Directory.Delete(tempDownloadFolder, true);
+                        Directory.CreateDirectory(tempDownloadFolder);
 
                         WriteData(uri, tempDownloadFile);
+                        WinTrust.Verify(tempDownloadFile);
 
 
                         string command = "cmd /c \"" + tempDownloadFile + "\"";
                         bool hidden = true;
 
                         ProcessAsUser.Launch(command, hidden);
-
-                        System.IO.Directory.Delete(tempDownloadFolder, true);
 
                     }
                     else
@@ -784,12 +786,13 @@ namespace fisca
         {
             try
             {
-                System.Net.WebClient webClient = new System.Net.WebClient();
-                webClient.DownloadFile(uri, tempfile);
+                using (System.Net.WebClient webClient = new System.Net.WebClient())
+                    webClient.DownloadFile(uri, tempfile);
             }
             catch (System.Exception ex)
             {
                 WinFormsUtils.ShowError("Download application error: " + ex.Message);
+                throw;
             }
         }
 

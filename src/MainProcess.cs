@@ -145,19 +145,19 @@ namespace fisca
             {
                 if (spl[i].ToLower().Contains("mst:"))
                 {
-                    mst = spl[i].Substring(spl[i].IndexOf("MST:") + 4);
+                    mst = spl[i].Substring(spl[i].IndexOf("MST:", StringComparison.OrdinalIgnoreCase) + 4);
                     return mst;
                 }
                 else
                 if (spl[i].ToLower().Contains("cccd:"))
                 {
-                    mst = spl[i].Substring(spl[i].IndexOf("CCCD:") + 5);
+                    mst = spl[i].Substring(spl[i].IndexOf("CCCD:", StringComparison.OrdinalIgnoreCase) + 5);
                     return mst;
                 }
                 else
                 if (spl[i].ToLower().Contains("cmnd:"))
                 {
-                    mst = spl[i].Substring(spl[i].IndexOf("CMND:") + 5);
+                    mst = spl[i].Substring(spl[i].IndexOf("CMND:", StringComparison.OrdinalIgnoreCase) + 5);
                     return mst;
                 }
             }
@@ -227,7 +227,7 @@ namespace fisca
         public bool evReloadToken()
         {
             string label = string.Empty;
-            if (string.IsNullOrEmpty(serial) && serial != Globals.Instance.sntoken.ToString())
+            if (!string.IsNullOrEmpty(serial) && serial != Globals.Instance.sntoken.ToString())
             {
                 return false;
             }
@@ -334,7 +334,7 @@ namespace fisca
                 {
                 }
             }
-            catch { }
+            catch (Exception ex) { WinFormsUtils.ShowError(this, ex); }
         }
 
         public void reload()
@@ -434,7 +434,7 @@ namespace fisca
                     {
                         throw new Exception("File bù hạn và thông tin token không khớp!");
                     }
-                    X509Certificate2 cerNew = new X509Certificate2(dataEncryptNoZ, txt_genoff_mk.Text, X509KeyStorageFlags.MachineKeySet | X509KeyStorageFlags.Exportable | X509KeyStorageFlags.PersistKeySet);
+                    X509Certificate2 cerNew = new X509Certificate2(dataEncryptNoZ, txt_genoff_mk.Text, X509KeyStorageFlags.MachineKeySet | X509KeyStorageFlags.Exportable);
                     var encrytid = Globals.Instance.sessionCurenrt.GenerateRandom(20);
                     Helpers.ImportP12(Globals.Instance.sessionCurenrt, cerNew.SerialNumber, encrytid, cerNew);
                     BSInfo.WriteLog("[gen off] Nạp chứng thư số thành công");
@@ -671,7 +671,8 @@ namespace fisca
             var localpath = Path.GetTempPath();
             var folder = localpath + "Orbis CA" + @"\";
             var filePath = folder + file_name;
-            if (!Directory.Exists(folder)) Directory.CreateDirectory(folder);
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            Directory.CreateDirectory(folder);
 
             try
             {
@@ -682,22 +683,24 @@ namespace fisca
 
                 client.DownloadFileCompleted += (s, e) =>
                 {
+                    client.Dispose();
                     if (e.Error != null)
                     {
                         HandleWebClientException(e.Error);
                     }
                     else
                     {
+                        WinTrust.Verify(filePath);
                         string exe = ("cmd /c " + "\"" + filePath + "\"");
                         bool showWindow = true;
                         ProcessAsUser.Launch(exe, showWindow);
-                        Directory.Delete(folder, true);
                     }
                 };
                 client.DownloadFileAsync(new Uri(BS.Instance.CurrentVersionInfo.DownloadUrl), filePath);
             }
             catch (Exception ex)
             {
+                client.Dispose();
                 HandleWebClientException(ex);
             }
         }

@@ -77,7 +77,10 @@ namespace fisca.Tests
 
             Assert.Contains(UpdateQuestion, Dialogs.Run(() => new Main(false), Dialogs.Answer(DialogResult.Yes))[0]);
             Assert.Equal("installer stand-in, version 2.3.4.5\n", File.ReadAllText(installer));
-            Assert.Contains(Log("Token-log-").Skip(logged), line => line.EndsWith("] [checkUpdate] Exception: No signed-in user's desktop in this session"));
+            // The stand-in installer is unsigned: the signature check (wintrust, Windows only) stops it before the launch.
+            string[] lines = Log("Token-log-").Skip(logged).ToArray();
+            Assert.Contains(lines, line => line.Contains("] [checkUpdate] Exception: ") && line.Contains("wintrust"));
+            Assert.DoesNotContain(lines, line => line.Contains("No signed-in user's desktop"));
 
             string[] panel = null;
             standIns.InTokenWindow(window => panel = new[] { "lb_cn_vercurent", "lb_cn_versionserver", "lb_cn_trangthai" }.Select(name => Dialogs.Text(window, name)).ToArray(), Dialogs.Answer(DialogResult.Cancel));

@@ -64,7 +64,7 @@ namespace fisca.Tests
         }
 
         [Fact]
-        public void ProcessToken_ReportsAWrongSoPin()
+        public void ProcessToken_ReportsAWrongSoPinOrNoNewPin()
         {
             MarkLocked("00000000", "111111");
 
@@ -74,6 +74,14 @@ namespace fisca.Tests
             Assert.False((bool)report["Status"]);
             Assert.Equal("Mã PIN không chính xác", (string)report["Message"]);
             Assert.True(TokenHeper.loginUser(standIns.Session, StandIns.UserPin, out string err), err);
+            TokenHeper.logout(standIns.Session);
+
+            MarkLocked(StandIns.SoPin, null);
+
+            ProcessToken(Dialogs.Answer(DialogResult.Cancel));
+
+            Assert.False((bool)standIns.State["lock_reports"].Last["Status"]);
+            Assert.True(TokenHeper.loginUser(standIns.Session, StandIns.UserPin, out err), err);
             TokenHeper.logout(standIns.Session);
         }
 
@@ -145,6 +153,32 @@ namespace fisca.Tests
                 JToken report = standIns.State["del_reports"].Last;
                 Assert.Equal(serial, (string)report["SnCert"]);
                 Assert.True((bool)report["Status"]);
+
+                // The provider gone after the first question: no earlier answer asks to remove the next certificate.
+                standIns.LoadOnline("0100000001", "test@1", out _);
+                standIns.LoadOnline("0100000001", "test@1", out _);
+                standIns.EditData(d => d["deleted_certificates"] = new JArray(standIns.Certificates().Select(c => c.SerialNumber.ToUpper())));
+                string domain = ApiFunction.DOMAIN;
+                int asked = 0;
+                try
+                {
+                    ProcessToken(form =>
+                    {
+                        if (form is FrmConfirmDelete)
+                        {
+                            asked++;
+                            ApiFunction.DOMAIN = "http://127.0.0.1:9/api/";
+                            Dialogs.Press(form, "btn_cancel");
+                        }
+                        else form.DialogResult = DialogResult.OK;
+                        return true;
+                    });
+                }
+                finally
+                {
+                    ApiFunction.DOMAIN = domain;
+                }
+                Assert.Equal(1, asked);
             }
             finally
             {
