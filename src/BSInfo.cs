@@ -313,9 +313,9 @@ namespace fisca
             try
             {
                 string filename = "Token-log-" + DateTime.Now.ToString("dd-MM-yyyy") + ".log";
-                if (File.Exists(filename))
+                if (!File.Exists(Path.GetTempPath() + filename))
                 {
-                    File.Create(filename);
+                    File.Create(Path.GetTempPath() + filename).Close();
                 }
                 // FileMode.Append creates the file if it is absent and positions the stream at its
                 // end.
@@ -341,9 +341,9 @@ namespace fisca
             try
             {
                 string filename = "Token-log-error-" + DateTime.Now.ToString("dd-MM-yyyy") + ".log";
-                if (File.Exists(filename))
+                if (!File.Exists(Path.GetTempPath() + filename))
                 {
-                    File.Create(filename);
+                    File.Create(Path.GetTempPath() + filename).Close();
                 }
                 FileStream objFilestream = new FileStream(string.Format("{0}{1}", Path.GetTempPath(), filename), FileMode.Append, FileAccess.Write);
                 StreamWriter objStreamWriter = new StreamWriter((Stream)objFilestream);

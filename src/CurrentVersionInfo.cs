@@ -11,7 +11,7 @@ namespace fisca
     /// fails.
     /// </summary>
     [
-        XmlRoot(Namespace = "http://pkcs11admin.net/2015/01/12", ElementName = "CurrentVersionInfo", DataType = "string", IsNullable = true)
+        XmlRoot(Namespace = "http://pkcs11admin.net/2015/01/12", ElementName = "CurrentVersionInfo", IsNullable = true)
     ]
     public class CurrentVersionInfo
     {

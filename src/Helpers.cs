@@ -105,9 +105,8 @@ namespace fisca
             // Specify public key template
             // Note that some token may or may not really support these attributes
             List<ObjectAttribute> publicKeyAttributes = new List<ObjectAttribute>();
-            // Unlike the RSA templates, CKA_TOKEN is not set here, so whether the pair persists
-            // after the session depends on the token's default.
             publicKeyAttributes.Add(new ObjectAttribute(CKA.CKA_CLASS, CKO.CKO_PUBLIC_KEY));
+            publicKeyAttributes.Add(new ObjectAttribute(CKA.CKA_TOKEN, true));
             publicKeyAttributes.Add(new ObjectAttribute(CKA.CKA_PRIVATE, false));
             publicKeyAttributes.Add(new ObjectAttribute(CKA.CKA_KEY_TYPE, CKK.CKK_EC));
             publicKeyAttributes.Add(new ObjectAttribute(CKA.CKA_LABEL, ckaLabel));
@@ -119,6 +118,7 @@ namespace fisca
             // Specify private key template
             List<ObjectAttribute> privateKeyAttributes = new List<ObjectAttribute>();
             privateKeyAttributes.Add(new ObjectAttribute(CKA.CKA_CLASS, CKO.CKO_PRIVATE_KEY));
+            privateKeyAttributes.Add(new ObjectAttribute(CKA.CKA_TOKEN, true));
             privateKeyAttributes.Add(new ObjectAttribute(CKA.CKA_PRIVATE, true));
             privateKeyAttributes.Add(new ObjectAttribute(CKA.CKA_KEY_TYPE, CKK.CKK_EC));
             privateKeyAttributes.Add(new ObjectAttribute(CKA.CKA_LABEL, ckaLabel));

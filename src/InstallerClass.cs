@@ -28,7 +28,16 @@ namespace fisca
 		{
 			var processes = Process.GetProcessesByName("fisca_cerid");
 			foreach (Process process in processes)
-				process.Kill();
+			{
+				try
+				{
+					process.Kill();
+					process.WaitForExit();
+				}
+				catch (InvalidOperationException)
+				{
+				}
+			}
 		}
 
 		private void InstallerClass_Committed(object sender, System.Configuration.Install.InstallEventArgs e)

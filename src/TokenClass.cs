@@ -100,8 +100,8 @@ namespace fisca
         {
             try
             {
-                // If opening fails here, session stays null and the exception is swallowed below,
-                // so the caller just gets null.
+                // If opening fails here, session stays null and the exception below is kept in
+                // lastError, so the caller gets null.
                 if (session == null) openSession();
 
                 List<ObjectAttribute> oa = new List<ObjectAttribute>();
@@ -127,8 +127,9 @@ namespace fisca
                 return ret;
             }
 
-            catch (Exception)
+            catch (Exception e)
             {
+                lastError = e.Message;
                 return null;
             }
         }

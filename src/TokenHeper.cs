@@ -108,8 +108,8 @@ namespace fisca
         }
 
         /// <summary>
-        /// Returns null both when nothing matches and on any error, and errMessage stays empty in
-        /// both cases, so callers must test for null. An empty list is never returned.
+        /// Returns null both when nothing matches and on any error, which errMessage then holds, so
+        /// callers must test for null. An empty list is never returned.
         /// </summary>
         public static List<X509Certificate2> getListCerificate(Session session, out string errMessage)
         {
@@ -135,8 +135,9 @@ namespace fisca
                 }
                 return certificates;
 
-            }catch(Exception)
+            }catch(Exception ex)
             {
+                errMessage = ex.Message;
                 return null;
             }
         }

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
+using Net.Pkcs11Interop.Common;
 using Net.Pkcs11Interop.HighLevelAPI;
 using Xunit;
 
@@ -65,12 +67,15 @@ namespace fisca.Tests
                 for (int type = 0; type < 5; type++) before[type] = Helpers.FindKeyObject(session, type);
                 byte[] rsaId = session.GenerateRandom(20), aesId = session.GenerateRandom(20);
                 Helpers.GenerateKeyPair(session, "rsa", rsaId, 2048, out ObjectHandle rsaPublic, out ObjectHandle rsaPrivate);
-                Helpers.GenerateKeyPairECDSA(session, "ec256", session.GenerateRandom(20), 256, out _, out _);
+                Helpers.GenerateKeyPairECDSA(session, "ec256", session.GenerateRandom(20), 256, out ObjectHandle ecPublic, out ObjectHandle ecPrivate);
                 Helpers.GenerateKeyPairECDSA(session, "ec384", session.GenerateRandom(20), 384, out _, out _);
                 Helpers.GenerateKey(session, "aes", aesId, 32);
 
                 Assert.Equal(new[] { before[0] + 1, before[1] + 1, before[2] + 1, before[3] + 2, before[4] + 2 },
                     new[] { 0, 1, 2, 3, 4 }.Select(type => Helpers.FindKeyObject(session, type)));
+                // The EC pair is kept on the token, as the RSA pair is.
+                foreach (ObjectHandle key in new[] { ecPublic, ecPrivate })
+                    Assert.Equal(new byte[] { 1 }, session.GetAttributeValue(key, new List<CKA> { CKA.CKA_TOKEN })[0].GetValueAsByteArray());
 
                 Helpers.DeleteObjectById(session, rsaId);
                 Helpers.DeleteObjectById(session, aesId);

@@ -22,6 +22,7 @@ namespace fisca.ControlCustom
             roundPath.AddArc(0, Height - BorderRadius, BorderRadius, BorderRadius, 90, 90);
             roundPath.CloseFigure();
             Region = new Region(roundPath);
+            roundPath.Dispose();
         }
     }
 }
