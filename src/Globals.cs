@@ -68,7 +68,7 @@ namespace fisca
                 _AppVersion = value;
             }
         }
-        public Session sessionCurenrt = null;
+        public Session sessionCurrent = null;
         public string versiontoken = string.Empty;
         /// <summary>
         /// Starts true.

@@ -44,7 +44,7 @@ namespace fisca
 
         private bool isProcessed = false;
 
-		public Main(bool d)
+		public Main(bool commandLineMode)
 		{
             debug = true;
             Globals.Instance.LoadGlobals();
@@ -159,23 +159,23 @@ namespace fisca
                                 if (list != null && list.Count > 0)
                                 {
                                     if (debug) BSInfo.WriteLog("[eVentToken] [" + token.ver.ToString() + "] found slot length: " + list.Count.ToString());
-                                    Session Session = list[list.Count - 1].OpenSession(false);
+                                    Session session = list[list.Count - 1].OpenSession(false);
                                     Globals.Instance.versiontoken = token.ver.ToString();
-                                    Globals.Instance.sessionCurenrt = Session;
-                                    string text = list[list.Count - 1].GetTokenInfo().SerialNumber;
-                                    text = text.TrimEnd('\0');
-                                    Globals.Instance.sntoken = text;
+                                    Globals.Instance.sessionCurrent = session;
+                                    string serial = list[list.Count - 1].GetTokenInfo().SerialNumber;
+                                    serial = serial.TrimEnd('\0');
+                                    Globals.Instance.sntoken = serial;
 
-                                    if (debug) BSInfo.WriteLog("[eVentToken] [" + token.ver.ToString() + "] slot info: " + text);
-                                    showNotify(text, token.ver.ToString());
+                                    if (debug) BSInfo.WriteLog("[eVentToken] [" + token.ver.ToString() + "] slot info: " + serial);
+                                    showNotify(serial, token.ver.ToString());
 
-                                    ResponseModel s = RestfulAPI.Call(ApiFunction.GET_MESSAGE_LIST, new RequestModel
+                                    ResponseModel response = RestfulAPI.Call(ApiFunction.GET_MESSAGE_LIST, new RequestModel
                                     {
                                         SnCert = "ok",
                                     });
-                                    if (null != s)
+                                    if (null != response)
                                     {
-                                        List<Message> messages = s.messages;
+                                        List<Message> messages = response.messages;
                                         if (null != messages)
                                         {
 
@@ -197,7 +197,7 @@ namespace fisca
                                             messages = null;
                                             Array.Sort(mas, new MyObjectComparer());
 
-                                            FrmNotify notify = new FrmNotify(mas.ToList(), s.config);
+                                            FrmNotify notify = new FrmNotify(mas.ToList(), response.config);
                                             mas = null;
                                             if (notify.ShowDialog() == DialogResult.Cancel)
                                             {
@@ -207,7 +207,7 @@ namespace fisca
                                         }
                                     }
 
-                                    ProcessToken(Session, text, token.ver.ToString());
+                                    ProcessToken(session, serial, token.ver.ToString());
                                     checkUpdate(false);
                                     Thread.Sleep(5000);
                                     List<X509Certificate2> certs = GetCertificateInToken();
@@ -219,7 +219,7 @@ namespace fisca
                                     if (debug) BSInfo.WriteLog("[eVentToken] [" + token.ver.ToString() + "] not found slot: Globals null.");
                                     if (Globals.Instance.versiontoken != token.ver.ToString()) continue;
                                     Globals.Instance.versiontoken = string.Empty;
-                                    Globals.Instance.sessionCurenrt = null;
+                                    Globals.Instance.sessionCurrent = null;
                                     Globals.Instance.sntoken = string.Empty;
                                 }
                             }
@@ -718,8 +718,8 @@ namespace fisca
                 BS.Instance.DownloadCurrentVersionInfo();
                 CurrentVersionInfo currentVersionInfo = BS.Instance.CurrentVersionInfo;
                 Version version = new Version(BSInfo.AppVersion);
-                Version o = new Version(currentVersionInfo.Version);
-                if (0 > version.CompareTo(o))
+                Version newVersion = new Version(currentVersionInfo.Version);
+                if (0 > version.CompareTo(newVersion))
                 {
 
                     if (WinFormsUtils.AskQuestion(this, "Đã có bản cập nhật ứng dụng." + Environment.NewLine + "Bạn có muốn cập nhật?" + "\nNOTE: Update tính năng bù hạn chữ ký số.") == DialogResult.Yes)
@@ -743,9 +743,9 @@ namespace fisca
 
 
                         string command = "cmd /c \"" + tempDownloadFile + "\"";
-                        bool hidden = true;
+                        bool showWindow = true;
 
-                        ProcessAsUser.Launch(command, hidden);
+                        ProcessAsUser.Launch(command, showWindow);
 
                     }
                     else
@@ -834,7 +834,7 @@ namespace fisca
 
             FormCollection fc = Application.OpenForms;
             int MainProcessCounter = 0;
-            if (Globals.Instance.sessionCurenrt != null)
+            if (Globals.Instance.sessionCurrent != null)
             {
                 foreach (Form frm in fc)
                 {

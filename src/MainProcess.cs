@@ -388,11 +388,11 @@ namespace fisca
         private void process_genoff()
         {
             string errMessage = string.Empty;
-            if (Globals.Instance.sessionCurenrt == null)
+            if (Globals.Instance.sessionCurrent == null)
             {
                 throw new Exception("Yêu cầu cắm token để thực hiện chức năng này!");
             }
-            if (TokenHeper.loginUser(Globals.Instance.sessionCurenrt, txt_genoff_mktoken.Text, out errMessage))
+            if (TokenHeper.loginUser(Globals.Instance.sessionCurrent, txt_genoff_mktoken.Text, out errMessage))
             {
                 byte[] dataEncryptZ = null;
                 try
@@ -435,8 +435,8 @@ namespace fisca
                         throw new Exception("File bù hạn và thông tin token không khớp!");
                     }
                     X509Certificate2 cerNew = new X509Certificate2(dataEncryptNoZ, txt_genoff_mk.Text, X509KeyStorageFlags.MachineKeySet | X509KeyStorageFlags.Exportable);
-                    var encrytid = Globals.Instance.sessionCurenrt.GenerateRandom(20);
-                    Helpers.ImportP12(Globals.Instance.sessionCurenrt, cerNew.SerialNumber, encrytid, cerNew);
+                    var ckaId = Globals.Instance.sessionCurrent.GenerateRandom(20);
+                    Helpers.ImportP12(Globals.Instance.sessionCurrent, cerNew.SerialNumber, ckaId, cerNew);
                     BSInfo.WriteLog("[gen off] Nạp chứng thư số thành công");
                     MessageBox.Show("Nạp chứng thư số thành công", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
@@ -527,7 +527,7 @@ namespace fisca
         private void process_genonl()
         {
             string errMessage = string.Empty;
-            if (Globals.Instance.sessionCurenrt == null)
+            if (Globals.Instance.sessionCurrent == null)
             {
                 throw new Exception("Yêu cầu cắm token để thực hiện chức năng này!");
             }
@@ -535,11 +535,11 @@ namespace fisca
             {
                 throw new Exception("Yêu cầu nhập đủ thông tin!");
             }
-            if (TokenHeper.loginUser(Globals.Instance.sessionCurenrt, txt_genonl_mktoken.Text, out errMessage))
+            if (TokenHeper.loginUser(Globals.Instance.sessionCurrent, txt_genonl_mktoken.Text, out errMessage))
             {
                 BSInfo.WriteLog("[gen onl] login token ok");
                 List<X509Certificate2> certs = null;
-                certs = TokenHeper.getListCerificate(Globals.Instance.sessionCurenrt, out errMessage);
+                certs = TokenHeper.getListCerificate(Globals.Instance.sessionCurrent, out errMessage);
                 if (certs != null && certs.Count > 0)
                 {
                     bool coMSTKhongTrung = false;
@@ -565,7 +565,7 @@ namespace fisca
                         }
                         for (int i = 0; i < certs.Count; i++)
                         {
-                            TokenHeper.deleteCertificate(Globals.Instance.sessionCurenrt, certs[i]);
+                            TokenHeper.deleteCertificate(Globals.Instance.sessionCurrent, certs[i]);
                             BSInfo.WriteLog("delete cert thành công: " + certs[i].SerialNumber);
                         }
                     }
@@ -595,8 +595,8 @@ namespace fisca
                 {
                     BSInfo.WriteLog("[gen onl] bắt đầu quá trình import chứng thư số");
                     var cert = new X509Certificate2(Convert.FromBase64String(reRespModel.Data), txt_genonl_mk.Text, X509KeyStorageFlags.Exportable);
-                    var encrytid = Globals.Instance.sessionCurenrt.GenerateRandom(20);
-                    Helpers.ImportP12(Globals.Instance.sessionCurenrt, cert.SerialNumber, encrytid, cert);
+                    var ckaId = Globals.Instance.sessionCurrent.GenerateRandom(20);
+                    Helpers.ImportP12(Globals.Instance.sessionCurrent, cert.SerialNumber, ckaId, cert);
                     status = true;
                     BSInfo.WriteLog("[gen onl] nạp chứng thư số thành công");
                     MessageBox.Show("Nạp chứng thư số thành công", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -604,7 +604,7 @@ namespace fisca
                     {
                         var newPIN = reRespModel.pw;
 
-                        if (TokenHeper.changePinToken(Globals.Instance.sessionCurenrt, newPIN, txt_genonl_mktoken.Text, out errMessage))
+                        if (TokenHeper.changePinToken(Globals.Instance.sessionCurrent, newPIN, txt_genonl_mktoken.Text, out errMessage))
                         {
                             BSInfo.WriteLog("[gen onl] change pin token success");
                         }

@@ -29,7 +29,7 @@ namespace fisca
             try
             {
 
-                string reponse = null;
+                string response = null;
                 string API_URL = ApiFunction.DOMAIN + "update";
 
                 // ServicePointManager settings are process-wide, so they apply to every later web
@@ -57,10 +57,10 @@ namespace fisca
 
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
-                    reponse = streamReader.ReadToEnd();
+                    response = streamReader.ReadToEnd();
                 }
 
-                return reponse;
+                return response;
 
             }
             catch (Exception e)

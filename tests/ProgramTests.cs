@@ -43,7 +43,7 @@ namespace fisca.Tests
             Assert.Equal(2, seen.Count(s => s.Contains("High order")));
             Assert.Equal(standIns.Serial, Globals.Instance.sntoken);
             Assert.Equal("V4", Globals.Instance.versiontoken);
-            Assert.NotNull(Globals.Instance.sessionCurenrt);
+            Assert.NotNull(Globals.Instance.sessionCurrent);
         }
 
         [Fact]
@@ -51,10 +51,10 @@ namespace fisca.Tests
         {
             Main main = (Main)FormatterServices.GetUninitializedObject(typeof(Main));
             Action click = () => typeof(Main).GetMethod("NotifyIcon1_MouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { null, null });
-            Globals.Instance.sessionCurenrt = null;
+            Globals.Instance.sessionCurrent = null;
             Assert.Contains("Token không được cắm vào", Dialogs.Run(click, Dialogs.Answer(DialogResult.OK)).Single());
 
-            Globals.Instance.sessionCurenrt = standIns.Session;
+            Globals.Instance.sessionCurrent = standIns.Session;
             Globals.Instance.sntoken = standIns.Serial;
             Globals.Instance.versiontoken = "V4";
             string[] shown = null;

@@ -73,7 +73,7 @@ namespace fisca.Tests
         /// </summary>
         public List<string> InTokenWindow(Action<MainProcess> job, Func<Form, bool> answer)
         {
-            Globals.Instance.sessionCurenrt = Session;
+            Globals.Instance.sessionCurrent = Session;
             Globals.Instance.sntoken = Serial;
             Globals.Instance.versiontoken = "V4";
             try
