@@ -201,7 +201,6 @@ namespace fisca
                     {
                         foreach (ManagementObject queryObj in instance.Get())
                         {
-                            PropertyDataCollection properties = queryObj.Properties;
                             name = queryObj["Caption"].ToString() + " / " + queryObj["OSArchitecture"].ToString();
                         }
 
@@ -320,7 +319,7 @@ namespace fisca
                 // FileMode.Append creates the file if it is absent and positions the stream at its
                 // end.
                 FileStream objFilestream = new FileStream(string.Format("{0}{1}", Path.GetTempPath(), filename), FileMode.Append, FileAccess.Write);
-                StreamWriter objStreamWriter = new StreamWriter((Stream)objFilestream);
+                StreamWriter objStreamWriter = new StreamWriter(objFilestream);
                 // Only the time is written here, because the date is already in the file name.
                 objStreamWriter.WriteLine("[" + DateTime.Now.ToString("HH:mm:ss") + "] " + strMessage);
                 objStreamWriter.Close();
@@ -346,7 +345,7 @@ namespace fisca
                     File.Create(Path.GetTempPath() + filename).Close();
                 }
                 FileStream objFilestream = new FileStream(string.Format("{0}{1}", Path.GetTempPath(), filename), FileMode.Append, FileAccess.Write);
-                StreamWriter objStreamWriter = new StreamWriter((Stream)objFilestream);
+                StreamWriter objStreamWriter = new StreamWriter(objFilestream);
                 objStreamWriter.WriteLine("[" + DateTime.Now.ToString("HH:mm:ss") + "] " + strMessage);
                 objStreamWriter.Close();
                 objFilestream.Close();

@@ -156,7 +156,7 @@ namespace fisca
             // Specify AES key generation mechanism
             Mechanism mechanism = new Mechanism(CKM.CKM_AES_KEY_GEN);
             // Generate AES key
-            ObjectHandle macKey = session.GenerateKey(mechanism, attributes);
+            session.GenerateKey(mechanism, attributes);
         }
 
         /// <summary>

@@ -44,7 +44,7 @@ namespace fisca
 		{
 			// The directory of the installer assembly, so the state file is looked up next to the
 			// installed program.
-			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location.ToString());
+			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			File.Delete(Path.Combine(path, "fisca_cerid.InstallState"));
 		}
 

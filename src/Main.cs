@@ -131,7 +131,6 @@ namespace fisca
 
         private void eVentToken(Token token)
         {
-            string err = string.Empty;
             // Wait until Application.Run shows the form: the watcher's popups and questions must not race the start's.
             while (!Created) Thread.Sleep(100);
             while (true)

@@ -47,7 +47,7 @@ namespace fisca
             // If these threads are different, it returns true.
             if (this.txt__info_version.InvokeRequired)
             {
-                SetTextCallback2 d = new SetTextCallback2(SetTextVersion);
+                SetTextCallback d = new SetTextCallback(SetTextVersion);
                 this.txt__info_version.Invoke(d, new object[] { text });
             }
             else
@@ -55,7 +55,6 @@ namespace fisca
                 this.txt__info_version.Text = text;
             }
         }
-        private delegate void SetTextCallback2(string text);
 
         private void SetTextName(string text)
         {
@@ -64,7 +63,7 @@ namespace fisca
             // If these threads are different, it returns true.
             if (this.txt_info_name.InvokeRequired)
             {
-                SetTextCallback3 d = new SetTextCallback3(SetTextName);
+                SetTextCallback d = new SetTextCallback(SetTextName);
                 this.txt_info_name.Invoke(d, new object[] { text });
             }
             else
@@ -72,7 +71,6 @@ namespace fisca
                 this.txt_info_name.Text = text;
             }
         }
-        private delegate void SetTextCallback3(string text);
 
         public void AddComboItem(ComboBox p_oCombo, string p_strValue)
         {
@@ -86,7 +84,7 @@ namespace fisca
         public MainProcess()
         {
             InitializeComponent();
-            serial = Globals.Instance.sntoken.ToString();
+            serial = Globals.Instance.sntoken;
             this.bg.WorkerReportsProgress = true;
             this.bg.WorkerSupportsCancellation = true;
             this.bg.DoWork += new DoWorkEventHandler(this.Bg_DoWork);
@@ -102,7 +100,7 @@ namespace fisca
             }
             else
             {
-                Version ver_app = new Version(BS.Instance.CurrentVersionInfo.Version.ToString());
+                Version ver_app = new Version(BS.Instance.CurrentVersionInfo.Version);
                 lb_cn_versionserver.Text = ver_app.ToString();
                 if (ver_current < ver_app)
                 {
@@ -227,23 +225,23 @@ namespace fisca
         public bool evReloadToken()
         {
             string label = string.Empty;
-            if (!string.IsNullOrEmpty(serial) && serial != Globals.Instance.sntoken.ToString())
+            if (!string.IsNullOrEmpty(serial) && serial != Globals.Instance.sntoken)
             {
                 return false;
             }
             else
             {
-                if (!string.IsNullOrEmpty(Globals.Instance.sntoken.ToString()))
+                if (!string.IsNullOrEmpty(Globals.Instance.sntoken))
                 {
                     label = "Token Orbis CA";
-                    serial = Globals.Instance.sntoken.ToString();
+                    serial = Globals.Instance.sntoken;
                 }
                 else
                 {
                     return false;
                 }
-                SetTextSerial(Globals.Instance.sntoken.ToString());
-                SetTextVersion(Globals.Instance.versiontoken.ToString());
+                SetTextSerial(Globals.Instance.sntoken);
+                SetTextVersion(Globals.Instance.versiontoken);
                 SetTextName(label);
                 return true;
             }
@@ -410,7 +408,6 @@ namespace fisca
                     byte[] dataEncryptNoZ = null;
                     try
                     {
-                        string sn_offline = Globals.Instance.sntoken;
                         dataEncryptNoZ = AES_Decrypt(dataEncryptZ, Encoding.UTF8.GetBytes(txt_genoff_mk.Text), Globals.Instance.sntoken);
                         // Kiểm tra định dạng new
                         if (dataEncryptNoZ == null)

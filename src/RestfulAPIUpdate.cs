@@ -53,7 +53,7 @@ namespace fisca
 
                 // GetResponse throws WebException on error status codes, so only successful
                 // replies reach the reader below.
-                var httpResponse = (HttpWebResponse)httpRequest.GetResponse();
+                var httpResponse = httpRequest.GetResponse();
 
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
