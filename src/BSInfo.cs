@@ -312,10 +312,6 @@ namespace fisca
             try
             {
                 string filename = "Token-log-" + DateTime.Now.ToString("dd-MM-yyyy") + ".log";
-                if (!File.Exists(Path.GetTempPath() + filename))
-                {
-                    File.Create(Path.GetTempPath() + filename).Close();
-                }
                 // FileMode.Append creates the file if it is absent and positions the stream at its
                 // end.
                 FileStream objFilestream = new FileStream(string.Format("{0}{1}", Path.GetTempPath(), filename), FileMode.Append, FileAccess.Write);
@@ -340,10 +336,6 @@ namespace fisca
             try
             {
                 string filename = "Token-log-error-" + DateTime.Now.ToString("dd-MM-yyyy") + ".log";
-                if (!File.Exists(Path.GetTempPath() + filename))
-                {
-                    File.Create(Path.GetTempPath() + filename).Close();
-                }
                 FileStream objFilestream = new FileStream(string.Format("{0}{1}", Path.GetTempPath(), filename), FileMode.Append, FileAccess.Write);
                 StreamWriter objStreamWriter = new StreamWriter(objFilestream);
                 objStreamWriter.WriteLine("[" + DateTime.Now.ToString("HH:mm:ss") + "] " + strMessage);
